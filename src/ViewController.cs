@@ -86,7 +86,7 @@ namespace AssetImport
             // Every ".fbx" in the path is replaced, not just the extension, so "a.fbx.fbx" becomes
             // "a.mdl.mdl".
             InputPath = InputPath.Replace(".fbx", ".mdl");
-            var path = Foundation.NSBundle.MainBundle.BundlePath as NSString;
+            var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             // The importer is looked up beside the app bundle, not inside it:
             // "/Apps/AssetImport.app" gives "/Apps/AssetImporter".
             var parentPath = path.DeleteLastPathComponent();
@@ -100,7 +100,7 @@ namespace AssetImport
         {
             string InputPath = string.Copy(ClickedLabel.StringValue);
             InputPath = InputPath.Replace(".fbx", ".ani");
-            var path = Foundation.NSBundle.MainBundle.BundlePath as NSString;
+            var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             var parentPath = path.DeleteLastPathComponent();
             Run(parentPath + "/AssetImporter", "anim", ClickedLabel.StringValue, InputPath);
         }
