@@ -83,9 +83,7 @@ namespace AssetImport
         private void ExportModel(NSObject sender)
         {
             string InputPath = string.Copy(ClickedLabel.StringValue);
-            // Every ".fbx" in the path is replaced, not just the extension, so "a.fbx.fbx" becomes
-            // "a.mdl.mdl".
-            InputPath = InputPath.Replace(".fbx", ".mdl");
+            InputPath = System.IO.Path.ChangeExtension(InputPath, ".mdl");
             var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             // The importer is looked up beside the app bundle, not inside it:
             // "/Apps/AssetImport.app" gives "/Apps/AssetImporter".
@@ -99,7 +97,7 @@ namespace AssetImport
         private void ExportAnimation(NSObject sender)
         {
             string InputPath = string.Copy(ClickedLabel.StringValue);
-            InputPath = InputPath.Replace(".fbx", ".ani");
+            InputPath = System.IO.Path.ChangeExtension(InputPath, ".ani");
             var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             var parentPath = path.DeleteLastPathComponent();
             Run(parentPath + "/AssetImporter", "anim", ClickedLabel.StringValue, InputPath);
@@ -123,11 +121,9 @@ namespace AssetImport
                     StandardOutput = pipe
                 };
                 task.Launch();
+                result = pipe.ReadHandle.ReadDataToEndOfFile().ToString();
                 task.WaitUntilExit();
                 task.Dispose();
-                // Output is read only after exit, so a child that fills the pipe buffer can stall
-                // before exiting.
-                result = pipe.ReadHandle.ReadDataToEndOfFile().ToString();
             }
             catch (Exception ex)
             {
