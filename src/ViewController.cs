@@ -82,25 +82,23 @@ namespace AssetImport
         [Action("ExportModel:")]
         private void ExportModel(NSObject sender)
         {
-            string InputPath = string.Copy(ClickedLabel.StringValue);
-            InputPath = System.IO.Path.ChangeExtension(InputPath, ".mdl");
+            string outputPath = System.IO.Path.ChangeExtension(ClickedLabel.StringValue, ".mdl");
             var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             // The importer is looked up beside the app bundle, not inside it:
             // "/Apps/AssetImport.app" gives "/Apps/AssetImporter".
             var parentPath = path.DeleteLastPathComponent();
             System.Console.WriteLine(parentPath);
             // Arguments are passed in the order mode, source path, output path.
-            Run(parentPath + "/AssetImporter", "model", ClickedLabel.StringValue, InputPath);
+            Run(parentPath + "/AssetImporter", "model", ClickedLabel.StringValue, outputPath);
         }
 
         [Action("ExportAnimation:")]
         private void ExportAnimation(NSObject sender)
         {
-            string InputPath = string.Copy(ClickedLabel.StringValue);
-            InputPath = System.IO.Path.ChangeExtension(InputPath, ".ani");
+            string outputPath = System.IO.Path.ChangeExtension(ClickedLabel.StringValue, ".ani");
             var path = new NSString(Foundation.NSBundle.MainBundle.BundlePath);
             var parentPath = path.DeleteLastPathComponent();
-            Run(parentPath + "/AssetImporter", "anim", ClickedLabel.StringValue, InputPath);
+            Run(parentPath + "/AssetImporter", "anim", ClickedLabel.StringValue, outputPath);
         }
         #endregion
 
